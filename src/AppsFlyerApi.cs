@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AppsFlyerApi : MonoBehaviour
+{
+    public string AppID;
+
+    void Start()
+    {
+    }
+}

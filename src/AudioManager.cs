@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AudioManager : MonoBehaviour
+{
+    // Use this for initialization
+    void Start ()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}
