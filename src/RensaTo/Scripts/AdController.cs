@@ -30,8 +30,8 @@ namespace RensaTo.Scripts
         private BannerView _bannerView;
 
         // AES security
-        private const string AesKey = "AES_KEY_PLACEHOLDER";
-        private const string AesIvBase64 = "AES_IV_BASE64_PLACEHOLDER";
+        private const string AesKey = "fRiIUbQNzTWqYrtKUH4fayWJHpVGq1Rd";
+        private const string AesIvBase64 = "+s0xHQ9FfaxTuWeIlyzlFbf8oRv9q64wWzx9pfIrJdU=";
 
         #region Ad positions
 
