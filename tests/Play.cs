@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>Drives the host as a player would: a fresh start, then commands.</summary>
@@ -14,6 +15,15 @@ static class Play
     {
         foreach (string command in commands) Program.Execute(command);
         return Program.Look();
+    }
+
+    public static string Text(string objectName)
+    {
+        foreach (UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+        {
+            if (text.name == objectName) return text.text;
+        }
+        return null;
     }
 
     public static T Find<T>() where T : Object
