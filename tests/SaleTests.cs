@@ -18,7 +18,7 @@ public class SaleTests
         Assert.Contains("Balance: $216", view);
         Assert.Contains("Exit", Play.Find<ShipRandomizer>().GetComponent<Animator>().triggers);
         Assert.Contains(Play.Text("DialogueBox"), new[] { "Thank you! Have a good day!", "Geez it took you long.. but yeah thanks", "Good service here even though you don't talk much. I'll be back for refills!" });
-        Assert.Contains("OrderText: Flutulosin x1", Play.Do("wait 10"));
+        Assert.Contains("OrderText: Flutulosin x1", Play.Do("wait 11"));
     }
 
     [Fact]
@@ -26,10 +26,10 @@ public class SaleTests
     {
         Play.Fresh();
         Assert.Contains("Money made = 0", Play.Do("click Start", "wait 8", "click Sell"));
-        Play.Do("wait 10");
+        Play.Do("wait 11");
         DocumentsViewHost.instance.validId = false;
         Assert.Contains("Flutulosin was sold to a person with invalid ID! Money made = -50", Play.Do("click Plus3", "click Sell"));
-        string view = Play.Do("wait 10", "click Plus1", "click Plus1", "click Plus2", "click Sell");
+        string view = Play.Do("wait 11", "click Plus1", "click Plus1", "click Plus2", "click Sell");
         Assert.Contains("Citalomorphine was sold to a person with invalid prescription! Escitalokast was sold to an underaged person! Money made = -100", view);
         Assert.Contains("Balance: $50", view);
     }
