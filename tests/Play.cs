@@ -26,6 +26,23 @@ static class Play
         return null;
     }
 
+    /// <summary>What the game prints while the action runs.</summary>
+    public static string Output(System.Action action)
+    {
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        System.Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
     public static T Find<T>() where T : Object
     {
         return Object.FindObjectOfType<T>();
