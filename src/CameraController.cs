@@ -21,11 +21,11 @@ public class CameraController : MonoBehaviour
     if (Input.touchCount == 0)
     {
       lastPoint = Vector3.negativeInfinity;
-      bounceBackCounter = 0f;
     }
     if (Input.touchCount == 1 && Input.touches[0].phase == TouchPhase.Began)
     {
       lastPoint = Input.touches[0].position;
+      bounceBackCounter = 0f;
     }
     // negativeInfinity marks "no drag"; any real touch position has x >= 0.
     if (lastPoint.x >= 0)
