@@ -51,7 +51,8 @@ public class DayTests
         Assert.True(GameManager.instance.dayIsOver);
         Assert.Contains(Object.FindObjectsOfType<TextMesh>().First(t => t.name == "Clock").text, new[] { "18:00", "" });
 
-        string view = Play.Do("click Refuse", "wait 4");
+        string view = null;
+        Assert.Contains("Update Score Success", Play.Output(() => view = Play.Do("click Refuse", "wait 4")));
         Assert.Contains("DayText: DAY 3", view);
         Assert.Contains("Balance: $50", view);
         Assert.Contains("Clock: 06:0", view);

@@ -23,6 +23,11 @@ public class MenuTests
         Assert.Contains("Volume: 100", Play.Do("click Volume"));
         Assert.Equal(1f, AudioListener.volume);
 
+        Play.Do("click NoAds", "click NoAds", "click NoAds", "click NoAds", "click NoAds");
+        Assert.False(PlayerPrefs.HasKey("NoAds"));
+        Play.Do("click NoAds");
+        Assert.True(PlayerPrefs.HasKey("NoAds"));
+
         Play.Do("menu MenuController ClearPlayerPrefs");
         Assert.False(PlayerPrefs.HasKey("volume"));
     }
