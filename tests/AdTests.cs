@@ -30,15 +30,13 @@ public class AdTests
                 return request;
             }
         });
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint) listener.LocalEndpoint).Port);
         try
         {
-            Play.Fresh();
+            Play.Fresh("http://127.0.0.1:" + ((IPEndPoint) listener.LocalEndpoint).Port);
             return answer.Result;
         }
         finally
         {
-            Environment.SetEnvironmentVariable("http_proxy", null);
             listener.Stop();
         }
     }
@@ -74,9 +72,7 @@ public class AdTests
     [Fact]
     public void FailedFeedFallsBackToTheBannerThatHidesDuringAnOrder()
     {
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
-        string output = Play.Output(Play.Fresh);
-        Environment.SetEnvironmentVariable("http_proxy", null);
+        string output = Play.Output(() => Play.Fresh());
         Assert.Contains("Banner banner-unit 320x50 at Bottom: loaded", output);
         Assert.Contains("Banner banner-unit 320x50 at Bottom: shown", output);
         Assert.EndsWith("hidden", Play.Output(() => Play.Do("click Start", "wait 8")).Trim());

@@ -11,7 +11,7 @@ public class DayTests
         PlayerPrefs.SetFloat("money", money);
         PlayerPrefs.SetInt("tutorial0", 1);
         PlayerPrefs.SetInt("tutorial1", 1);
-        Program.Start();
+        Play.Start();
     }
 
     [Fact]
@@ -32,7 +32,7 @@ public class DayTests
         Assert.True(PlayerPrefs.HasKey("TutorialPassed"));
         Assert.Equal(2, PlayerPrefs.GetInt("highscore"));
 
-        Program.Start();
+        Play.Start();
         Play.Do("click Start", "wait 1.5");
         Assert.Equal(-1, TutorialHub.Instance.EventID);
         Assert.Contains("DayText: DAY 2", Play.Do());
@@ -60,7 +60,7 @@ public class DayTests
         Assert.Equal(10, PlayerPrefs.GetInt("highscore"));
         Assert.Contains("Reset", Object.FindObjectsOfType<Animator>().First(a => a.name == "DaySwitchingScreen").triggers);
 
-        Program.Start();
+        Play.Start();
         view = Play.Do("click Start", "wait 1.1");
         Assert.Contains("DayText: DAY 3", view);
         Assert.Contains("Balance: $50", view);

@@ -11,7 +11,7 @@ public class LooksTests
     {
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("highscore", 77);
-        Program.Start();
+        Play.Start();
         Assert.True(Social.localUser.authenticated);
         string output = Play.Output(() => Play.Do("click Leaderboard"));
         Assert.Contains("Update Score Success", output);

@@ -13,7 +13,7 @@ public class MenuTests
         Assert.Contains("PostFX: on", view);
         Assert.Equal(0.75f, AudioListener.volume);
 
-        Program.Start();
+        Play.Start();
         view = Play.Do();
         Assert.Contains("Volume: 75", view);
         Assert.Contains("PostFX: on", view);

@@ -4,10 +4,20 @@ using UnityEngine;
 /// <summary>Drives the host as a player would: a fresh start, then commands.</summary>
 static class Play
 {
-    public static void Fresh()
+    /// <summary>
+    /// Starts the game; its ad feed request goes to the given proxy, by default a closed port on
+    /// this machine, so that it fails at once whatever the machine's own setting.
+    /// </summary>
+    public static void Start(string proxy = "http://127.0.0.1:9")
+    {
+        System.Environment.SetEnvironmentVariable("http_proxy", proxy);
+        Program.Start();
+    }
+
+    public static void Fresh(string proxy = "http://127.0.0.1:9")
     {
         PlayerPrefs.DeleteAll();
-        Program.Start();
+        Start(proxy);
     }
 
     /// <summary>Runs the commands and returns what `look` shows then.</summary>

@@ -40,7 +40,7 @@ public class SaleTests
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("day", 1);
         PlayerPrefs.SetFloat("money", 500);
-        Program.Start();
+        Play.Start();
         Play.Do("click Start", "wait 2");
         DialogueManager dialogue = DialogueManager.instance;
         DocumentsViewHost documents = DocumentsViewHost.instance;
