@@ -106,11 +106,6 @@ namespace UnityEngine
                 default: return new Color(v, p, q);
             }
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:0.000}, {1:0.000}, {2:0.000}, {3:0.000})", r, g, b, a);
-        }
     }
 
     public static class Mathf
@@ -148,7 +143,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 600; } }
         public static int height { get { return 1000; } }
     }
 
