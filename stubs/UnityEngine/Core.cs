@@ -75,7 +75,7 @@ namespace UnityEngine
         /// <summary>Components on active scene objects only, in hierarchy order.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return EngineLoop.SceneObjects(true).SelectMany(g => g.components.OfType<T>()).ToArray();
+            return EngineLoop.SceneObjects().SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -154,7 +154,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            return EngineLoop.SceneObjects(true).FirstOrDefault(g => g.tag == tag);
+            return EngineLoop.SceneObjects().FirstOrDefault(g => g.tag == tag);
         }
     }
 
@@ -279,7 +279,6 @@ namespace UnityEngine
         internal void Step()
         {
             if (done) return;
-            if (routine.Current is WWW && !((WWW) routine.Current).isDone) return;
             if (Time.time < resumeAt) return;
             bool more = false;
             EngineLoop.Run(() => more = routine.MoveNext());
@@ -356,7 +355,7 @@ namespace UnityEngine
         {
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            List<MonoBehaviour> scripts = FindScripts();
+            List<MonoBehaviour> scripts = Object.FindObjectsOfType<MonoBehaviour>().ToList();
             foreach (MonoBehaviour script in scripts.Where(s => s.awoken && !s.started && Runs(s)))
             {
                 script.started = true;
@@ -381,14 +380,9 @@ namespace UnityEngine
             return !script.destroyed && script.enabled && script.gameObject.activeInHierarchy;
         }
 
-        private static List<MonoBehaviour> FindScripts()
+        internal static IEnumerable<GameObject> SceneObjects()
         {
-            return Object.FindObjectsOfType<MonoBehaviour>().ToList();
-        }
-
-        internal static IEnumerable<GameObject> SceneObjects(bool activeOnly)
-        {
-            return roots.ToList().SelectMany(r => Tree(r, activeOnly));
+            return roots.ToList().SelectMany(r => Tree(r, true));
         }
 
         private static IEnumerable<GameObject> Tree(GameObject go, bool activeOnly)
@@ -481,7 +475,7 @@ namespace UnityEngine
                             for (int i = 0; i < array.Length; i++) copied.SetValue(remap(array[i]), i);
                             field.SetValue(component, copied);
                         }
-                        else if (value is Object && !field.Name.Contains("gameObject"))
+                        else if (value is Object)
                         {
                             field.SetValue(component, remap(value));
                         }

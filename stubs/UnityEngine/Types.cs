@@ -271,7 +271,6 @@ namespace UnityEngine
     {
         public string text { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
 
         public WWW(string url)
         {
@@ -376,24 +375,22 @@ namespace UnityEngine
     /// </summary>
     public class Animator : Behaviour
     {
-        private List<KeyValuePair<string, float>> clips = new List<KeyValuePair<string, float>>();
-        private List<string> events = new List<string>();
+        private readonly List<Tuple<string, float, string>> events = new List<Tuple<string, float, string>>();
         private List<KeyValuePair<float, string>> pending = new List<KeyValuePair<float, string>>();
         public List<string> triggers = new List<string>();
         public Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         public void AddEvent(string trigger, float seconds, string method)
         {
-            clips.Add(new KeyValuePair<string, float>(trigger, seconds));
-            events.Add(method);
+            events.Add(Tuple.Create(trigger, seconds, method));
         }
 
         public void SetTrigger(string name)
         {
             triggers.Add(name);
-            for (int i = 0; i < clips.Count; i++)
+            foreach (Tuple<string, float, string> clip in events.Where(e => e.Item1 == name))
             {
-                if (clips[i].Key == name) pending.Add(new KeyValuePair<float, string>(Time.time + clips[i].Value, events[i]));
+                pending.Add(new KeyValuePair<float, string>(Time.time + clip.Item2, clip.Item3));
             }
         }
 

@@ -37,7 +37,7 @@ namespace UnityEngine.Events
                 MethodInfo method = call.Item1.GetType().GetMethods().First(m => m.Name == call.Item2 && m.GetParameters().Length == arguments.Length);
                 EngineLoop.Run(() => method.Invoke(call.Item1, arguments));
             }
-            foreach (UnityAction listener in listeners.ToList()) EngineLoop.Run(() => listener.DynamicInvoke());
+            foreach (UnityAction listener in listeners.ToList()) EngineLoop.Run(() => listener());
         }
 
         /// <summary>The wiring copied to point at the copy; listeners added in code stay behind.</summary>
