@@ -100,7 +100,7 @@ public static class Program
         EngineLoop.Frame(FrameTime);
     }
 
-    /// <summary>Every active Text and TextMesh with its object's name, shown markers, and the camera.</summary>
+    /// <summary>Every active Text and TextMesh with its object's name, shown markers, animations played, sprites, the ships' glow, and the camera.</summary>
     public static string Look()
     {
         StringBuilder view = new StringBuilder();
@@ -110,12 +110,22 @@ public static class Program
             Text text = component as Text;
             TextMesh mesh = component as TextMesh;
             Image image = component as Image;
+            Animator animator = component as Animator;
+            MeshRenderer renderer = component as MeshRenderer;
             if (text != null && text.enabled) view.AppendLine(text.name + ": " + text.text);
             if (mesh != null) view.AppendLine(mesh.name + ": " + mesh.text);
             if (image != null && image.enabled && image.name.StartsWith("Marker")) view.AppendLine(image.name);
+            if (image != null && image.enabled && image.sprite != null) view.AppendLine(image.name + ": " + image.sprite.name + (image.color.Equals(Color.white) ? string.Empty : " " + Rgb(image.color)));
+            if (animator != null && animator.enabled && animator.triggers.Count > 0) view.AppendLine(animator.name + " animation: " + animator.triggers.Last());
+            if (renderer != null) view.AppendLine(renderer.name + " glow: " + Rgb(renderer.material.GetColor("_EmissionColor")));
         }
         if (Camera.main != null) view.AppendLine("Camera rotation: " + Camera.main.transform.rotation.eulerAngles);
         return view.ToString();
+    }
+
+    private static string Rgb(Color color)
+    {
+        return new Vector3(color.r, color.g, color.b).ToString();
     }
 
     private static void Menu(string objectName, string label)

@@ -338,6 +338,13 @@ namespace UnityEngine
             colors[property] = color;
         }
 
+        public Color GetColor(string property)
+        {
+            Color color;
+            colors.TryGetValue(property, out color);
+            return color;
+        }
+
         internal override Object Clone()
         {
             Material copy = (Material) base.Clone();
