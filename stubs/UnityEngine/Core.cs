@@ -140,16 +140,7 @@ namespace UnityEngine
         /// <summary>This object and its children depth first, active ones only.</summary>
         public T[] GetComponentsInChildren<T>()
         {
-            List<T> found = new List<T>();
-            Collect(found);
-            return found.ToArray();
-        }
-
-        private void Collect<T>(List<T> found)
-        {
-            if (!_activeSelf) return;
-            found.AddRange(components.OfType<T>());
-            foreach (Transform child in transform.children) child.gameObject.Collect(found);
+            return EngineLoop.Tree(this, true).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
@@ -385,7 +376,7 @@ namespace UnityEngine
             return roots.ToList().SelectMany(r => Tree(r, true));
         }
 
-        private static IEnumerable<GameObject> Tree(GameObject go, bool activeOnly)
+        internal static IEnumerable<GameObject> Tree(GameObject go, bool activeOnly)
         {
             if (activeOnly && !go.activeSelf) return Enumerable.Empty<GameObject>();
             return new[] { go }.Concat(go.transform.children.ToList().SelectMany(c => Tree(c.gameObject, activeOnly)));
