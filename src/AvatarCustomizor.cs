@@ -54,10 +54,11 @@ public class AvatarCustomizor : MonoBehaviour
     IDHaircut.color = col;
 
     // The key is built from every rolled index, so a repeat of the previous look re-rolls
-    // recursively; with one-element arrays every roll matches and the recursion never ends.
-    if (last.Equals(ID + " " + LegID + " " + handID + " " + haircutID + " " + facialExpressionID))
+    // recursively, unless one-element arrays leave no other look.
+    if (last.Equals(ID + " " + LegID + " " + handID + " " + haircutID + " " + facialExpressionID) && bodies.Length * legs.Length * handsFront.Length * haircuts.Length * facialExpressions.Length > 1)
     {
       Randomize();
+      return;
     }
     last = ID + " " + LegID + " " + handID + " " + haircutID + " " + facialExpressionID;
   }

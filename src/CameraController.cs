@@ -44,7 +44,7 @@ public class CameraController : MonoBehaviour
       // The counter grows while no drag is active, so the lerp factor reaches 1 and the camera
       // lands exactly on the start rotation after one second.
       bounceBackCounter += Time.deltaTime;
-      transform.rotation = Quaternion.Euler(Vector3.Lerp(transform.rotation.eulerAngles, initialRotation, bounceBackCounter));
+      transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(initialRotation), bounceBackCounter);
     }
   }
 }

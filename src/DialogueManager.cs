@@ -446,9 +446,9 @@ public class DialogueManager : MonoBehaviour
 
   public void FinishDialogue(bool successfulPurchase)
   {
+    int sum = 0;
     if (successfulPurchase)
     {
-      int sum = 0;
       for (int i = 0; i < order.Count; i++)
       {
         sum += order[i].Item2;
@@ -464,7 +464,7 @@ public class DialogueManager : MonoBehaviour
     registyView.SetActive(false);
     currentShip?.GetComponent<Animator>().SetTrigger("Exit");
     currentShip = null;
-    dialogueBox.text = successfulPurchase ? endConversationWell[UnityEngine.Random.Range(0, endConversationWell.Length)] : endConversationPoorly[UnityEngine.Random.Range(0, endConversationPoorly.Length)];
+    dialogueBox.text = sum > 0 ? endConversationNotFullOrder[UnityEngine.Random.Range(0, endConversationNotFullOrder.Length)] : successfulPurchase ? endConversationWell[UnityEngine.Random.Range(0, endConversationWell.Length)] : endConversationPoorly[UnityEngine.Random.Range(0, endConversationPoorly.Length)];
     DocumentsViewHost.instance.inspectionOverlay.CheckFinalOrder();
     if (TutorialHub.Instance?.EventID == 2 || TutorialHub.Instance?.EventID == 6)
       TutorialHub.Instance.tutorialScreens[TutorialHub.Instance.EventID - 1].SetActive(false);

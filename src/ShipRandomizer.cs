@@ -17,7 +17,7 @@ public class ShipRandomizer : MonoBehaviour
 
 	    for (int i = 0; i < meshRenderers.Length; i++)
 	    {
-	        materialInstances[i] = Instantiate(meshRenderers[i].material);
+	        materialInstances[i] = Instantiate(meshRenderers[i].sharedMaterial);
 	        meshRenderers[i].material = materialInstances[i];
 	    }
 
@@ -31,6 +31,14 @@ public class ShipRandomizer : MonoBehaviour
 	    {
 	        materialInstances[i].SetColor("_EmissionColor", newColor);
         }
+	}
+
+	void OnDestroy ()
+	{
+	    for (int i = 0; i < materialInstances.Length; i++)
+	    {
+	        Destroy(materialInstances[i]);
+	    }
 	}
 
 	public void NewCustomer()

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
@@ -29,11 +30,22 @@ public class LooksTests
         Assert.Equal("(9.6, 0.4, 0.0)", Camera.main.transform.rotation.eulerAngles.ToString());
         Play.Do("release", "wait 1");
         Assert.Equal("(10.0, 0.0, 0.0)", Camera.main.transform.rotation.eulerAngles.ToString());
+
+        Play.Do("touch 300 700", "drag 500 700");
+        Assert.Equal("(10.0, 359.6, 0.0)", Camera.main.transform.rotation.eulerAngles.ToString());
+        Play.Do("release", "wait 0.1");
+        Assert.InRange(Camera.main.transform.rotation.eulerAngles.y, 359.6f, 360f);
     }
 
     private static Image Part(AvatarCustomizor avatar, string name)
     {
         return (Image) typeof(AvatarCustomizor).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(avatar);
+    }
+
+    private static void KeepFirst(AvatarCustomizor avatar, string name, int count)
+    {
+        FieldInfo field = typeof(AvatarCustomizor).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        field.SetValue(avatar, ((Sprite[]) field.GetValue(avatar)).Take(count).ToArray());
     }
 
     [Fact]
@@ -54,5 +66,18 @@ public class LooksTests
         Assert.NotEqual(first, second);
         Play.Do("wait 4", "click Refuse", "wait 7");
         Assert.NotEqual(second, Part(avatar, "IDHaircut").color);
+
+        foreach (string name in new[] { "legs", "bodies", "handsBack", "handsFront", "haircuts" }) KeepFirst(avatar, name, 1);
+        KeepFirst(avatar, "facialExpressions", 2);
+        Play.Do("menu Customer Randomize");
+        for (int roll = 0; roll < 20; roll++)
+        {
+            Sprite shown = Part(avatar, "facialExpression").sprite;
+            Play.Do("menu Customer Randomize");
+            Assert.NotSame(shown, Part(avatar, "facialExpression").sprite);
+        }
+        KeepFirst(avatar, "facialExpressions", 1);
+        Play.Do("menu Customer Randomize", "menu Customer Randomize");
+        Assert.Same(Part(avatar, "facialExpression").sprite, Part(avatar, "IDFacialExpression").sprite);
     }
 }

@@ -26,6 +26,7 @@ public class SaleTests
     {
         Play.Fresh();
         Assert.Contains("Money made = 0", Play.Do("click Start", "wait 8", "click Sell"));
+        Assert.Equal("Mhmm that's not everything I've ordered! But meh, whatever, thanks..", Play.Text("DialogueBox"));
         Play.Do("wait 11");
         DocumentsViewHost.instance.validId = false;
         Assert.Contains("Flutulosin was sold to a person with invalid ID! Money made = -50", Play.Do("click Plus3", "click Sell"));

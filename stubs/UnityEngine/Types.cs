@@ -68,6 +68,17 @@ namespace UnityEngine
             return Euler(euler.x, euler.y, euler.z);
         }
 
+        /// <summary>Turns each angle the shorter way round, as Unity's blend does for small turns.</summary>
+        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+        {
+            return Euler(Turn(a.angles.x, b.angles.x, t), Turn(a.angles.y, b.angles.y, t), Turn(a.angles.z, b.angles.z, t));
+        }
+
+        private static float Turn(float from, float to, float t)
+        {
+            return from + Mathf.Lerp(0, Wrap(to - from + 180f) - 180f, t);
+        }
+
         private static float Wrap(float angle)
         {
             angle %= 360f;
@@ -262,7 +273,14 @@ namespace UnityEngine
     {
         public static T FromJson<T>(string json)
         {
-            return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json);
+            try
+            {
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<T>(json);
+            }
+            catch (Newtonsoft.Json.JsonException e)
+            {
+                throw new ArgumentException("JSON parse error: " + e.Message);
+            }
         }
     }
 
@@ -356,6 +374,8 @@ namespace UnityEngine
     public class MeshRenderer : Component
     {
         public Material material;
+
+        public Material sharedMaterial { get { return material; } }
     }
 
     public class TextMesh : Component

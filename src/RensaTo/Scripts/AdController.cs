@@ -65,7 +65,14 @@ namespace RensaTo.Scripts
             if (www.error == null)
             {
                 // Switch ON (and init) Ad
-                _adText = JsonUtility.FromJson<AdText>(www.text);
+                try
+                {
+                    _adText = JsonUtility.FromJson<AdText>(www.text);
+                }
+                catch (System.ArgumentException)
+                {
+                    _adText = new AdText();
+                }
 
                 if (_adText.keyword != null && _adText.destUrl != null)
                 {
@@ -129,7 +136,11 @@ namespace RensaTo.Scripts
 
         private string GetQueryStringParameter()
         {
+#if UNITY_IOS
+            int gameId = BriraLioIdIos;
+#else
             int gameId = BriraLioIdAndroid;
+#endif
 
             var parameter = gameId + "|" + Application.productName.ToLower() + "|" + Network.player.ipAddress + "|" +
                             SystemInfo.deviceModel + "|" + SystemInfo.deviceUniqueIdentifier;
