@@ -120,7 +120,7 @@ public class DialogueManager : MonoBehaviour
 
   private void GetOrder()
   {//Random generation of what the client needs
-    ((Component)CustomFeedController.Instance).GetComponentInChildren<AdController>().HideBanner();
+    CustomFeedController.Instance.GetComponentInChildren<AdController>().HideBanner();
 
     customerToday++;
     // The first three customers of day 0 get fixed tutorial orders instead of random ones.
@@ -479,7 +479,7 @@ public class DialogueManager : MonoBehaviour
     {
       ShowView(4, RequestNewCustomer);
     }
-    ((Component)CustomFeedController.Instance).GetComponentInChildren<AdController>().ShowBanner();
+    CustomFeedController.Instance.GetComponentInChildren<AdController>().ShowBanner();
   }
 
   public void RequestNewCustomer()

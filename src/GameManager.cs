@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = System.Object;
 
 /// <summary>
 /// Owns the day counter, clock and balance; saves progress to PlayerPrefs at each new day and
@@ -71,7 +70,7 @@ public class GameManager : MonoBehaviour
         }
         // Once the day is over the clock blinks "18:00", alternating with blank each whole second
         // of real time.
-        timeText.text = dayIsOver ? ((int) Time.time % 2 == 0 ? String.Empty : "18:00") : UtililyFunctionsStatic.TimeString(time);;
+        timeText.text = dayIsOver ? ((int) Time.time % 2 == 0 ? String.Empty : "18:00") : UtililyFunctionsStatic.TimeString(time);
     }
 
     public void UpdateMoney(float change)

@@ -230,7 +230,7 @@ public class InspectionOverlay : MonoBehaviour
                 if (i == 0 && UtililyFunctionsStatic.Contains(str1 + " " + str2, MEDICATION_1, PRESCRIPTION_MISSING) ||
                     i == 1 && UtililyFunctionsStatic.Contains(str1 + " " + str2, MEDICATION_2, PRESCRIPTION_MISSING) )
                 {
-                    if (DialogueManager.instance.order[i].Item1.prescription || DialogueManager.instance.order[i].Item1.prescription)
+                    if (DialogueManager.instance.order[i].Item1.prescription)
                     {
                         ShowPopup("Inconsistency found!", "Can't purchase " + DialogueManager.instance.order[i].Item1.name + " because is requires prescription!");
                         // Step 12 finishes the tutorial: its last screen closes, the passed flag
@@ -307,8 +307,7 @@ public class InspectionOverlay : MonoBehaviour
 
                 if (appropriateSell)
                 {
-                    orderCost += DialogueManager.instance.order[i].Item1.price *
-                                 DialogueManager.instance.scrollViewEntries[DialogueManager.instance.drugsList.IndexOf(DialogueManager.instance.order[i].Item1)].GetComponentInChildren<NumberSelectorScript>().GetNumber();
+                    orderCost += DialogueManager.instance.order[i].Item1.price * amount;
                 }
                 else
                 {
