@@ -58,7 +58,6 @@ public class DocumentsViewHost : MonoBehaviour
             // inspectionOverlay must be assigned in the scene; this runs before the overlay's own
             // Start, so its button list may still be empty.
             inspectionOverlay.HideInspectionMode();
-            this.gameObject.SetActive(false);
         }
         else
         {
@@ -152,7 +151,7 @@ public class DocumentsViewHost : MonoBehaviour
         }
         gameObject.SetActive(true);
         // The registry view and the document desk are never shown together.
-        DialogueManager.instance.registyView.gameObject.SetActive(false);
+        DialogueManager.instance.registyView.SetActive(false);
         
         if (_tutorialView != null)
         {
@@ -177,7 +176,7 @@ public class DocumentsViewHost : MonoBehaviour
         // Time scale is restored so time runs normally once the desk closes.
         Time.timeScale = 1f;
         gameObject.SetActive(false);
-        DialogueManager.instance.registyView.gameObject.SetActive(true);
+        DialogueManager.instance.registyView.SetActive(true);
         inspectionOverlay.HideInspectionMode();
     }
 }
