@@ -293,12 +293,12 @@ public class DialogueManager : MonoBehaviour
     drugsList.Add(new Drug("Ventopion", true, false, true, "sedative", 15f, "Very strong sedative medication"));
   }
 
-  private List<Drug> getUsecaseDrugs(string usecase, bool prescriptionOnly)
+  private List<Drug> getUsecaseDrugs(string greeting, bool prescriptionOnly)
   {
     List<Drug> toReturn = new List<Drug>();
     for (int i = 0; i < drugsList.Count; i++)
     {
-      if (usecase.Contains(drugsList[i].usecase))
+      if (greeting.Contains(drugsList[i].usecase))
       {
         if (!prescriptionOnly || drugsList[i].prescription)
         {
@@ -333,17 +333,17 @@ public class DialogueManager : MonoBehaviour
       scrollViewEntry.GetComponentsInChildren<Image>()[4].enabled = drugsList[i].adults18;
       scrollViewEntry.GetComponentsInChildren<Image>()[5].enabled = drugsList[i].prescription;
       scrollViewEntry.GetComponentsInChildren<Image>()[6].enabled = drugsList[i].adults21;
-      bool thisIsInTheOrder = true;
+      bool thisIsNotInTheOrder = true;
       for (int j = 0; j < order.Count; j++)
       {
         // Drugs in the order clear the flag, so image 7 marks entries the customer did not ask
         // for.
         if (order[j].Item1 == drugsList[i])
         {
-          thisIsInTheOrder = false;
+          thisIsNotInTheOrder = false;
         }
       }
-      scrollViewEntry.GetComponentsInChildren<Image>()[7].enabled = thisIsInTheOrder;
+      scrollViewEntry.GetComponentsInChildren<Image>()[7].enabled = thisIsNotInTheOrder;
       // Every entry is reset to zero, then the ordered drugs get their ordered quantity as the
       // selection cap.
       scrollViewEntry.GetComponentInChildren<NumberSelectorScript>().SetMax(0);
@@ -359,17 +359,16 @@ public class DialogueManager : MonoBehaviour
 
   }
 
-  public void TriggerDialogueID(bool missing)
+  public void TriggerDialogueID(bool present)
   {
     ShowView(5, null);
-    // The flag reads inverted: true selects a "has" line and false a "missing" line.
-    dialogueBox.text = !missing ? missingID[UnityEngine.Random.Range(0, missingID.Length)] : hasID[UnityEngine.Random.Range(0, hasID.Length)];
+    dialogueBox.text = !present ? missingID[UnityEngine.Random.Range(0, missingID.Length)] : hasID[UnityEngine.Random.Range(0, hasID.Length)];
   }
 
-  public void TriggerDialoguePrescription(bool missing)
+  public void TriggerDialoguePrescription(bool present)
   {
     ShowView(5, null);
-    dialogueBox.text = !missing ? missingPrescription[UnityEngine.Random.Range(0, missingPrescription.Length)] : hasPrescription[UnityEngine.Random.Range(0, hasPrescription.Length)];
+    dialogueBox.text = !present ? missingPrescription[UnityEngine.Random.Range(0, missingPrescription.Length)] : hasPrescription[UnityEngine.Random.Range(0, hasPrescription.Length)];
   }
 
   public void HideView()

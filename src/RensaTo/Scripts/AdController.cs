@@ -192,23 +192,23 @@ namespace RensaTo.Scripts
             if (text.IndexOf(' ') == -1) return text;
 
             int middlePoint = text.Length / 2;
-            int dxText1 = text.Substring(middlePoint).IndexOf(' ') + middlePoint;
-            int sxText1 = text.Substring(0, middlePoint).LastIndexOf(' ');
+            int rightSpace = text.Substring(middlePoint).IndexOf(' ') + middlePoint;
+            int leftSpace = text.Substring(0, middlePoint).LastIndexOf(' ');
 
             // Porovnat bližší mezeru
-            if (dxText1 >= middlePoint && dxText1 - middlePoint < middlePoint - sxText1)
+            if (rightSpace >= middlePoint && rightSpace - middlePoint < middlePoint - leftSpace)
             {
-                if (text[dxText1].Equals(' '))
-                    text = text.Remove(dxText1, 1);
+                if (text[rightSpace].Equals(' '))
+                    text = text.Remove(rightSpace, 1);
 
-                return text.Insert(dxText1, "\n");
+                return text.Insert(rightSpace, "\n");
             }
             else
             {
-                if (text[sxText1].Equals(' '))
-                    text = text.Remove(sxText1, 1);
+                if (text[leftSpace].Equals(' '))
+                    text = text.Remove(leftSpace, 1);
 
-                return text.Insert(sxText1, "\n");
+                return text.Insert(leftSpace, "\n");
             }
         }
 
